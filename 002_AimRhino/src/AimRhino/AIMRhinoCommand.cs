@@ -1,6 +1,5 @@
 using Rhino;
 using Rhino.Commands;
-using Rhino.Geometry;
 using Rhino.UI;
 
 namespace AIMRhino

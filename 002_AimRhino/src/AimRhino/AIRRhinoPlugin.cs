@@ -2,7 +2,6 @@ using System;
 
 using Rhino;
 using Rhino.Commands;
-using Rhino.Geometry;
 using Rhino.PlugIns;
 using Rhino.UI;
 using System.Reflection;
@@ -58,18 +57,18 @@ namespace AIMRhino
         {
             try
             {
-                Aim.Common.Logger.Log(imageName);
-                Aim.Common.Logger.Log("----GetEmbeddedImage imageName--------");
+                Air.Common.Logger.Log(imageName);
+                Air.Common.Logger.Log("----GetEmbeddedImage imageName--------");
                 var stream = assemb.GetManifestResourceStream(imageName);
                 if (stream != null)
                 {
                     return new Icon(stream);
                 }
-                Aim.Common.Logger.Log("Resource not found: " + imageName);
+                Air.Common.Logger.Log("Resource not found: " + imageName);
             }
             catch (Exception ex)
             {
-                Aim.Common.Logger.Log("Error in GetEmbeddedImage: " + ex.Message + "\n StackTrace: "+ ex.StackTrace);
+                Air.Common.Logger.Log("Error in GetEmbeddedImage: " + ex.Message + "\n StackTrace: "+ ex.StackTrace);
             }
 
             return null;

@@ -15,7 +15,7 @@ namespace AIMRhino
     // 创建ViewModel
     class MainWindowViewModel : INotifyPropertyChanged
     {
-        private Aim.Common.LaunchService launchService;
+        private Air.Common.LaunchService launchService;
 
         public event PropertyChangedEventHandler PropertyChanged;
         public void OnPropertyChanged([CallerMemberName] string propertyName = "") { if (PropertyChanged != null) { PropertyChanged(this, new PropertyChangedEventArgs(propertyName)); } }
@@ -28,10 +28,10 @@ namespace AIMRhino
         {
            var ep = new RhinoEventProcesser();
             ep.CloseAction = close;
-            launchService = new Aim.Common.LaunchService(webView,ep);
+            launchService = new Air.Common.LaunchService(webView,ep);
         }
     }
-    class RhinoEventProcesser : Aim.Common.IEventProcesser
+    class RhinoEventProcesser : Air.Common.IEventProcesser
     {
         public Action CloseAction { get; set; }
         public void Close()
@@ -84,8 +84,8 @@ namespace AIMRhino
 
         public bool ImportModel(string filePath)
         {
-            Aim.Common.Logger.Log("*************ImportModel**************");
-            Aim.Common.Logger.Log(filePath);
+            Air.Common.Logger.Log("*************ImportModel**************");
+            Air.Common.Logger.Log(filePath);
             // 检查文件是否存在
             if (!File.Exists(filePath))
             {
@@ -112,8 +112,8 @@ namespace AIMRhino
                 var modelGengeratePath = Path.Combine(receiveDir, receiveFileName);
                 Directory.CreateDirectory(modelGengeratePath);
                 var objPath=Path.Combine(modelGengeratePath, receiveFileName + ".obj");
-                Aim.Common.Logger.Log(objPath);
-                Aim.Common.Logger.Log("***********TO OBJ*************");
+                Air.Common.Logger.Log(objPath);
+                Air.Common.Logger.Log("***********TO OBJ*************");
                 var root=SharpGLTF.Schema2.ModelRoot.Load(filePath);
                 SharpGLTF.Schema2.Toolkit.SaveAsWavefront(root, objPath);
                 filePath = objPath;
