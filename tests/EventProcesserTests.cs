@@ -107,6 +107,16 @@ namespace Tests
 
             Assert.DoesNotContain("Imported", console.ToString());
             Assert.Equal(UnitSystem.Millimeters, RhinoDoc.ActiveDoc.ModelUnitSystem);
+
+            // before Rhino 8, a glTF file that cannot be converted to OBJ
+            RhinoApp.Version = new Version(7, 0);
+            var broken = Path.Combine(folder, "broken.gltf");
+            File.WriteAllText(broken, "not a model");
+
+            Assert.False(Processer(plugIn).ImportModel(broken));
+
+            Assert.DoesNotContain("Imported", console.ToString());
+            Assert.Equal(UnitSystem.Millimeters, RhinoDoc.ActiveDoc.ModelUnitSystem);
         }
 
         [Theory]

@@ -36,7 +36,23 @@ namespace Rhino.UI
 
         public string FileName { get; set; }
 
-        public string Filter { get; set; }
+        private string filter;
+
+        /// <summary>
+        /// Pairs of description and pattern, "Text files|*.txt", as file dialogs take them.
+        /// </summary>
+        public string Filter
+        {
+            get => filter;
+            set
+            {
+                if (!string.IsNullOrEmpty(value) && value.Split('|').Length % 2 != 0)
+                {
+                    throw new ArgumentException("Filter string is not valid: " + value);
+                }
+                filter = value;
+            }
+        }
 
         /// <summary>
         /// Prompts with the proposed file name; an empty answer cancels.

@@ -68,7 +68,7 @@ namespace AIMRhino
             var saveFileDialog = new Rhino.UI.SaveFileDialog();
             saveFileDialog.DefaultExt = ext;
             saveFileDialog.FileName = name;
-            saveFileDialog.Filter = ext;
+            saveFileDialog.Filter = ext + "|*." + ext.TrimStart('.');
             var filePath = "";
             if (saveFileDialog.ShowSaveDialog() == true)
             {
@@ -105,21 +105,21 @@ namespace AIMRhino
                 doc.ModelUnitSystem = Rhino.UnitSystem.Meters;
             }
 
-            if (Rhino.RhinoApp.Version.Major < 8 && !IsObjFile(filePath))
-            {
-                var receiveDir=Path.GetDirectoryName(filePath);
-                var receiveFileName = Path.GetFileNameWithoutExtension(filePath);
-                var modelGengeratePath = Path.Combine(receiveDir, receiveFileName);
-                Directory.CreateDirectory(modelGengeratePath);
-                var objPath=Path.Combine(modelGengeratePath, receiveFileName + ".obj");
-                Air.Common.Logger.Log(objPath);
-                Air.Common.Logger.Log("***********TO OBJ*************");
-                var root=SharpGLTF.Schema2.ModelRoot.Load(filePath);
-                SharpGLTF.Schema2.Toolkit.SaveAsWavefront(root, objPath);
-                filePath = objPath;
-            }
             try
             {
+                if (Rhino.RhinoApp.Version.Major < 8 && !IsObjFile(filePath))
+                {
+                    var receiveDir=Path.GetDirectoryName(filePath);
+                    var receiveFileName = Path.GetFileNameWithoutExtension(filePath);
+                    var modelGengeratePath = Path.Combine(receiveDir, receiveFileName);
+                    Directory.CreateDirectory(modelGengeratePath);
+                    var objPath=Path.Combine(modelGengeratePath, receiveFileName + ".obj");
+                    Air.Common.Logger.Log(objPath);
+                    Air.Common.Logger.Log("***********TO OBJ*************");
+                    var root=SharpGLTF.Schema2.ModelRoot.Load(filePath);
+                    SharpGLTF.Schema2.Toolkit.SaveAsWavefront(root, objPath);
+                    filePath = objPath;
+                }
                 var cmd = string.Format("_-Import \"{0}\" _ModelUnits=_Centimeters _Enter", filePath);
                 var result = Rhino.RhinoApp.RunScript(cmd, false);
                 if (result)
@@ -136,6 +136,7 @@ namespace AIMRhino
             catch (Exception ex)
             {
                 Rhino.RhinoApp.WriteLine($"导入失败: {ex.Message}");
+                doc.ModelUnitSystem = unitSystemBeforeImport;
                 return false;
             }
         }

@@ -57,7 +57,7 @@ namespace AIRRhino
 
             dialog.DefaultExt = ext;
             dialog.FileName = name;
-            dialog.Filter = ext;
+            dialog.Filter = ext + "|*." + ext.TrimStart('.');
             string filepath = "";
             if (dialog.ShowSaveDialog())
             {
@@ -88,26 +88,25 @@ namespace AIRRhino
 
             doc.ModelUnitSystem = UnitSystem.Centimeters;
 
-            if (Rhino.RhinoApp.Version.Major < 8)//Rhino8.0以上可以支持glb格式了
-            {
-                if (!IsObjFile(filePath))
-                {
-                    var folderPath = Path.GetDirectoryName(filePath);
-                    var modelName = Path.GetFileNameWithoutExtension(filePath);
-                    var newFolderPath = Path.Combine(folderPath, modelName);
-                    Directory.CreateDirectory(newFolderPath);
-                    var newObjFilePath = Path.Combine(newFolderPath, modelName + ".obj");
-                    Logger.Log(newObjFilePath);
-                    Logger.Log("***********TO OBJ*************");
-                    var model = SharpGLTF.Schema2.ModelRoot.Load(filePath);
-                    SharpGLTF.Schema2.Toolkit.SaveAsWavefront(model, newObjFilePath);
-                    filePath = newObjFilePath;
-                }
-            }
-
-
             try
             {
+                if (Rhino.RhinoApp.Version.Major < 8)//Rhino8.0以上可以支持glb格式了
+                {
+                    if (!IsObjFile(filePath))
+                    {
+                        var folderPath = Path.GetDirectoryName(filePath);
+                        var modelName = Path.GetFileNameWithoutExtension(filePath);
+                        var newFolderPath = Path.Combine(folderPath, modelName);
+                        Directory.CreateDirectory(newFolderPath);
+                        var newObjFilePath = Path.Combine(newFolderPath, modelName + ".obj");
+                        Logger.Log(newObjFilePath);
+                        Logger.Log("***********TO OBJ*************");
+                        var model = SharpGLTF.Schema2.ModelRoot.Load(filePath);
+                        SharpGLTF.Schema2.Toolkit.SaveAsWavefront(model, newObjFilePath);
+                        filePath = newObjFilePath;
+                    }
+                }
+
                 // 导入文件
                 if (doc.Import(filePath))
                 {
