@@ -24,14 +24,14 @@ namespace AIMRhino
 
         protected override LoadReturnCode OnLoad(ref string errorMessage)
         {
-            var file = "AIMRhino";
+            var pluginName = "AIMRhino";
             var assemb = typeof(AIRRhinoPlugin).Assembly;
-            var assembName = typeof(AIRRhinoPlugin).Namespace;
+            var pluginNamespace = typeof(AIRRhinoPlugin).Namespace;
             
-            var icon = GetEmbeddedImage(assemb, file + ".Resources.icon.ico");
+            var icon = GetEmbeddedImage(assemb, pluginName + ".Resources.icon.ico");
             if (icon == null)
             {
-                icon = GetEmbeddedImage(assemb, assembName + ".Resources.aim_icon.ico");
+                icon = GetEmbeddedImage(assemb, pluginNamespace + ".Resources.aim_icon.ico");
             }
             if (icon == null)
             {

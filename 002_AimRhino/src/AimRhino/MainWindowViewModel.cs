@@ -111,9 +111,9 @@ namespace AIMRhino
                 {
                     var receiveDir=Path.GetDirectoryName(filePath);
                     var receiveFileName = Path.GetFileNameWithoutExtension(filePath);
-                    var modelGengeratePath = Path.Combine(receiveDir, receiveFileName);
-                    Directory.CreateDirectory(modelGengeratePath);
-                    var objPath=Path.Combine(modelGengeratePath, receiveFileName + ".obj");
+                    var modelGeneratePath = Path.Combine(receiveDir, receiveFileName);
+                    Directory.CreateDirectory(modelGeneratePath);
+                    var objPath=Path.Combine(modelGeneratePath, receiveFileName + ".obj");
                     Air.Common.Logger.Log(objPath);
                     Air.Common.Logger.Log("***********TO OBJ*************");
                     var root=SharpGLTF.Schema2.ModelRoot.Load(filePath);

@@ -23,7 +23,7 @@ namespace AIRRhino
             // 注册窗口面板
             string pluginName = "AIRRhino";
             Assembly assemb = typeof(AIRRhinoPlugin).Assembly;
-            string Namepspace = typeof(AIRRhinoPlugin).Namespace;/// 命名空间名不是程序集名
+            string pluginNamespace = typeof(AIRRhinoPlugin).Namespace;/// 命名空间名不是程序集名
 
             // 方式1: 使用硬编码名称（当前方式）
             Icon icon = GetEmbeddedImage(assemb, pluginName + ".Resources.icon.ico");
@@ -31,7 +31,7 @@ namespace AIRRhino
             // 方式2: 使用命名空间（推荐）
             if (icon == null)
             {
-                icon = GetEmbeddedImage(assemb, Namepspace + ".Resources.air_icon.ico");
+                icon = GetEmbeddedImage(assemb, pluginNamespace + ".Resources.air_icon.ico");
             }
 
             // 方式3: 尝试直接使用已知名称
