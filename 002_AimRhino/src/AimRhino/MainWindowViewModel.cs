@@ -53,11 +53,11 @@ namespace AIMRhino
                 DrawGridAxes = false,
                 TransparentBackground = false
             };
-            Bitmap bitmap = settings.CaptureToBitmap(rhinoView as Rhino.Display.RhinoView);
+            Bitmap bitmap = settings.CaptureToBitmap(rhinoView);
             if (bitmap != null)
             {
                 var memoryStream = new MemoryStream();
-                bitmap.Save((Stream)memoryStream, ImageFormat.Png);
+                bitmap.Save(memoryStream, ImageFormat.Png);
                return Convert.ToBase64String(memoryStream.ToArray());
             }
             return null;

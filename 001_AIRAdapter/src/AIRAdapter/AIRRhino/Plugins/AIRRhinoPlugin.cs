@@ -66,8 +66,7 @@ namespace AIRRhino
                 Stream stream = assemb.GetManifestResourceStream(imageName);
                 if (stream != null)
                 {
-                    Icon icon = new Icon(stream);
-                    return icon;
+                    return new Icon(stream);
                 }
                 else
                 {
